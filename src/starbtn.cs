@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class starbtn : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	 /// <summary>
+	 /// OnMouseDown fires only when this object has a collider under the pointer.
+	 /// </summary>
+	 void OnMouseDown()
+	{
+		
+		
+	}
+
+}
