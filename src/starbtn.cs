@@ -13,12 +13,12 @@ public class starbtn : MonoBehaviour {
 	}
 	
 	 /// <summary>
-	 /// OnMouseDown fires only when this object has a collider under the pointer.
+	 /// OnMouseDown fires only when this object has a collider under the pointer; a click loads
+	 /// Untitled, the ride.
 	 /// </summary>
 	 void OnMouseDown()
 	{
-		
-		
+		Application.LoadLevel ("Untitled");
 	}
 
 }
