@@ -88,7 +88,6 @@ namespace UnityEngine {
 			else { parent.children.Add(this); transform.parent = parent.transform; }
 		}
 
-		public bool activeInHierarchy => activeSelf && (parent == null || parent.activeInHierarchy);
 		public T AddComponent<T>() where T : Component, new() { T c = new T { gameObject = this }; components.Add(c); return c; }
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public void SetActive(bool value) => activeSelf = value;

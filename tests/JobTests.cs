@@ -22,6 +22,13 @@ public class JobTests {
 
 	static void Near(float expected, float actual) => Assert.Equal(expected, actual, 0.001f);
 
+	/// <summary>The piece stands at from + the offset of its pattern, which patterns z and z+3 share.</summary>
+	static void Placed(GameObject piece, Vector3 from, (float x, float y)[] offsets, HashSet<int> seen) {
+		seen.Add(Pattern(piece) % 3);
+		Near(from.x + offsets[Pattern(piece) % 3].x, piece.transform.position.x);
+		Near(from.y + offsets[Pattern(piece) % 3].y, piece.transform.position.y);
+	}
+
 	[Fact]
 	public void IntroSetsFrameRateAndEscapeQuits() {
 		Application.targetFrameRate = 0;
@@ -48,11 +55,7 @@ public class JobTests {
 			Ride();
 			Assert.NotNull(Ads.prepared);
 			Assert.Equal(0, PlayerPrefs.GetInt("coincount"));
-			GameObject piece = Pieces.Single();
-			Vector3 firstgen = Find("firstgen").transform.position;
-			Near(firstgen.x + offsets[Pattern(piece) % 3].Item1, piece.transform.position.x);
-			Near(firstgen.y + offsets[Pattern(piece) % 3].Item2, piece.transform.position.y);
-			seen.Add(Pattern(piece) % 3);
+			Placed(Pieces.Single(), Find("firstgen").transform.position, offsets, seen);
 		}
 		Assert.Equal(3, seen.Count);
 	}
@@ -126,10 +129,7 @@ public class JobTests {
 		for (int i = 0; i < 60 && seen.Count < 3; i++) {
 			Vector3 line = Find("changeline").transform.position;
 			Program.Command("touch changeline");
-			GameObject piece = Pieces.Last();
-			Near(line.x + offsets[Pattern(piece) % 3].Item1, piece.transform.position.x);
-			Near(line.y + offsets[Pattern(piece) % 3].Item2, piece.transform.position.y);
-			seen.Add(Pattern(piece) % 3);
+			Placed(Pieces.Last(), line, offsets, seen);
 		}
 		Assert.Equal(3, seen.Count);
 	}
