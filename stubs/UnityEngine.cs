@@ -76,13 +76,11 @@ namespace UnityEngine {
 		public string name, tag = "Untagged";
 		public bool activeSelf = true;
 		public readonly Transform transform;
-		internal readonly GameObject parent;
 		internal readonly List<GameObject> children = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
 
 		public GameObject(string name, GameObject parent = null) {
 			this.name = name;
-			this.parent = parent;
 			transform = AddComponent<Transform>();
 			if (parent == null) Engine.roots.Add(this);
 			else { parent.children.Add(this); transform.parent = parent.transform; }
@@ -92,7 +90,7 @@ namespace UnityEngine {
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public void SetActive(bool value) => activeSelf = value;
 
-		string Path => parent == null ? name : parent.Path + "/" + name;
+		string Path => transform.parent == null ? name : transform.parent.gameObject.Path + "/" + name;
 
 		/// <summary>Finds an active object by its name or by its "parent/child" path.</summary>
 		public static GameObject Find(string name) => Engine.Active().FirstOrDefault(g => g.name == name || g.Path == name);
