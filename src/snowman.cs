@@ -68,7 +68,7 @@ public class snowman : MonoBehaviour
 			Application.LoadLevel("Intro");
 		}
 		
-		if(Input.GetMouseButtonDown(0))
+		if(Input.GetMouseButtonDown(0) && !dead)
 		{
 			// Allows at most two jumps between ground contacts. The counter resets only on
 			// touching "ground".
@@ -89,7 +89,7 @@ public class snowman : MonoBehaviour
 		}
 		
 		// The second jump swaps the separate body sprites for fullflipguy. afterdoublejump swaps
-		// them back after 0.5s.
+		// them back after 0.5s. The counter then goes on to 3, so the swap runs once a double jump.
 		if (jumpcounter == 2)
 		{
 			GameObject.Find("snowboarder/head").GetComponent<SpriteRenderer>().enabled = false ;
@@ -103,6 +103,7 @@ public class snowman : MonoBehaviour
 			GameObject.Find("snowboarder/body/leftarm").GetComponent<SpriteRenderer>().enabled = false;
 			fullflipguy.SetActive(true);
 			StartCoroutine(afterdoublejump());
+			jumpcounter++;
 			
 			
 		}
@@ -172,7 +173,7 @@ public class snowman : MonoBehaviour
 		
 		
 		
-		if(coll.gameObject.tag == "deadline" || coll.gameObject.tag == "stone")
+		if((coll.gameObject.tag == "deadline" || coll.gameObject.tag == "stone") && !dead)
 		{
 			dead = true;
 			deadpanel.SetActive(true);

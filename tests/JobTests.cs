@@ -109,6 +109,8 @@ public class JobTests {
 		Assert.Equal(2000, Rider.GetComponent<Rigidbody2D>().force.y);
 		Program.Command("wait 0.5");
 		Assert.Null(Find("fullflipguy"));
+		Rider.SendMessage("Update"); // a frame's Update with no flip coroutine due
+		Assert.Null(Find("fullflipguy"));
 		Assert.True(Find("snowboarder/body/leftarm").GetComponent<SpriteRenderer>().enabled);
 		Program.Command("touch ground");
 		Assert.False(Rider.GetComponent<Animator>().GetBool("jump"));
