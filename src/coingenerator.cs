@@ -23,7 +23,7 @@ public class coingenerator : MonoBehaviour {
 			yield return new WaitForSeconds (Random.Range (min, max));
 			// Integer Random.Range excludes 6, so indices 0 to 5 are drawn; coinpatterns needs six
 			// entries.
-			GameObject coinpattern = Instantiate (coinpatterns [Random.Range (0, 6)], gameObject.transform.position, Quaternion.identity) as GameObject;
+			Instantiate (coinpatterns [Random.Range (0, 6)], gameObject.transform.position, Quaternion.identity);
 		} 
 	}
 

@@ -26,7 +26,7 @@ public class groundgenerator : MonoBehaviour {
 			// Integer Random.Range excludes 6, so indices 0 to 5 are drawn; terrainpatterns needs
 			// six entries.
 			int aleatori = Random.Range (0, 6);
-			GameObject terrainpattern = Instantiate (terrainpatterns [aleatori], gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject terrainpattern = Instantiate (terrainpatterns [aleatori], gameObject.transform.position, Quaternion.identity);
 			// Patterns 2 and 4 always sit 3 to 5 units lower; the others shift at most 2 either
 			// way.
 			if (aleatori == 2 || aleatori == 4) {

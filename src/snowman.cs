@@ -39,15 +39,15 @@ public class snowman : MonoBehaviour
 		{
 			// The first piece is placed relative to the "firstgen" object. For example, with
 			// firstgen at (0, 0), pattern 0 or 3 lands at (0, -4).
-			GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y - 4, GameObject.Find("firstgen").transform.position.z), Quaternion.identity) as GameObject;
+			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y - 4, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
 		else if (z == 1 || z == 4)
 		{
-			GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y + 14, GameObject.Find("firstgen").transform.position.z), Quaternion.identity) as GameObject;
+			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y + 14, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
 		else if (z == 2 || z == 5)
 		{
-			GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x - 1, GameObject.Find("firstgen").transform.position.y + 26, GameObject.Find("firstgen").transform.position.z), Quaternion.identity) as GameObject;
+			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x - 1, GameObject.Find("firstgen").transform.position.y + 26, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
 	}
 	
@@ -223,15 +223,15 @@ public class snowman : MonoBehaviour
 				int z = Random.Range(0, 6);
 				if (z == 0 || z == 3)
 				{
-					GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y - 5, other.gameObject.transform.position.z), Quaternion.identity) as GameObject;
+					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y - 5, other.gameObject.transform.position.z), Quaternion.identity);
 				}
 				else if (z == 1 || z == 4)
 				{
-					GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y + 14, other.gameObject.transform.position.z), Quaternion.identity) as GameObject;
+					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y + 14, other.gameObject.transform.position.z), Quaternion.identity);
 				}
 				else if (z == 2 || z == 5)
 				{
-					GameObject Generated = Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 32, other.gameObject.transform.position.y + 26, other.gameObject.transform.position.z), Quaternion.identity) as GameObject;
+					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 32, other.gameObject.transform.position.y + 26, other.gameObject.transform.position.z), Quaternion.identity);
 				}
 			}
 	
