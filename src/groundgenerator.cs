@@ -25,11 +25,11 @@ public class groundgenerator : MonoBehaviour {
 			yield return new WaitForSeconds (Random.Range (min, max));
 			// Integer Random.Range excludes 6, so indices 0 to 5 are drawn; terrainpatterns needs
 			// six entries.
-			int aleatori = Random.Range (0, 6);
-			GameObject terrainpattern = Instantiate (terrainpatterns [aleatori], gameObject.transform.position, Quaternion.identity);
+			int pattern = Random.Range (0, 6);
+			GameObject terrainpattern = Instantiate (terrainpatterns [pattern], gameObject.transform.position, Quaternion.identity);
 			// Patterns 2 and 4 always sit 3 to 5 units lower; the others shift at most 2 either
 			// way.
-			if (aleatori == 2 || aleatori == 4) {
+			if (pattern == 2 || pattern == 4) {
 				terrainpattern.GetComponent<Transform> ().position = new Vector3 (terrainpattern.GetComponent<Transform> ().position.x, terrainpattern.GetComponent<Transform> ().position.y + Random.Range(-5f, -3f), terrainpattern.GetComponent<Transform> ().position.z);
 
 			} else {

@@ -32,22 +32,22 @@ public class snowman : MonoBehaviour
 		StartCoroutine(startergogo());
 		// Clears the stored coin count for the new run.
 		PlayerPrefs.SetInt("coincount", 0);
-		// Integer Random.Range excludes the upper bound, so z is 0 to 5 and terrainpatterns needs
-		// at least six entries. Patterns z and z+3 share the same placement offset.
-		int z = Random.Range(0, 6);
-		if (z == 0 || z == 3)
+		// Integer Random.Range excludes the upper bound, so pattern is 0 to 5 and terrainpatterns needs
+		// at least six entries. Patterns n and n+3 share the same placement offset.
+		int pattern = Random.Range(0, 6);
+		if (pattern == 0 || pattern == 3)
 		{
 			// The first piece is placed relative to the "firstgen" object. For example, with
 			// firstgen at (0, 0), pattern 0 or 3 lands at (0, -4).
-			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y - 4, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
+			Instantiate(terrainpatterns[pattern], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y - 4, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
-		else if (z == 1 || z == 4)
+		else if (pattern == 1 || pattern == 4)
 		{
-			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y + 14, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
+			Instantiate(terrainpatterns[pattern], new Vector3(GameObject.Find("firstgen").transform.position.x, GameObject.Find("firstgen").transform.position.y + 14, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
-		else if (z == 2 || z == 5)
+		else if (pattern == 2 || pattern == 5)
 		{
-			Instantiate(terrainpatterns[z], new Vector3(GameObject.Find("firstgen").transform.position.x - 1, GameObject.Find("firstgen").transform.position.y + 26, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
+			Instantiate(terrainpatterns[pattern], new Vector3(GameObject.Find("firstgen").transform.position.x - 1, GameObject.Find("firstgen").transform.position.y + 26, GameObject.Find("firstgen").transform.position.z), Quaternion.identity);
 		}
 	}
 	
@@ -219,19 +219,19 @@ public class snowman : MonoBehaviour
 				print("lineeee");
 				
 				// Each "changeline" trigger spawns the next piece ahead of itself. With the
-				// trigger at (100, 10) and z = 1, the piece lands at (135, 24).
-				int z = Random.Range(0, 6);
-				if (z == 0 || z == 3)
+				// trigger at (100, 10) and pattern = 1, the piece lands at (135, 24).
+				int pattern = Random.Range(0, 6);
+				if (pattern == 0 || pattern == 3)
 				{
-					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y - 5, other.gameObject.transform.position.z), Quaternion.identity);
+					Instantiate(terrainpatterns[pattern], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y - 5, other.gameObject.transform.position.z), Quaternion.identity);
 				}
-				else if (z == 1 || z == 4)
+				else if (pattern == 1 || pattern == 4)
 				{
-					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y + 14, other.gameObject.transform.position.z), Quaternion.identity);
+					Instantiate(terrainpatterns[pattern], new Vector3(other.gameObject.transform.position.x + 35, other.gameObject.transform.position.y + 14, other.gameObject.transform.position.z), Quaternion.identity);
 				}
-				else if (z == 2 || z == 5)
+				else if (pattern == 2 || pattern == 5)
 				{
-					Instantiate(terrainpatterns[z], new Vector3(other.gameObject.transform.position.x + 32, other.gameObject.transform.position.y + 26, other.gameObject.transform.position.z), Quaternion.identity);
+					Instantiate(terrainpatterns[pattern], new Vector3(other.gameObject.transform.position.x + 32, other.gameObject.transform.position.y + 26, other.gameObject.transform.position.z), Quaternion.identity);
 				}
 			}
 	

@@ -22,7 +22,7 @@ public class JobTests {
 
 	static void Near(float expected, float actual) => Assert.Equal(expected, actual, 0.001f);
 
-	/// <summary>The piece stands at from + the offset of its pattern, which patterns z and z+3 share.</summary>
+	/// <summary>The piece stands at from + the offset of its pattern, which patterns n and n+3 share.</summary>
 	static void Placed(GameObject piece, Vector3 from, (float x, float y)[] offsets, HashSet<int> seen) {
 		seen.Add(Pattern(piece) % 3);
 		Near(from.x + offsets[Pattern(piece) % 3].x, piece.transform.position.x);
