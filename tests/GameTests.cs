@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, through the start's own scenes and commands.
-public class JobTests {
+// One test for each thing the game does, through the example program's scenes and commands.
+public class GameTests {
 	static GameObject Find(string name) => GameObject.Find(name);
 	static GameObject Rider => Find("snowboarder");
 	static InterstitialManager Ads => EasyGoogleMobileAds.GetInterstitialManager();
