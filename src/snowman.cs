@@ -29,7 +29,7 @@ public class snowman : MonoBehaviour
 	{
 		EasyGoogleMobileAds.GetInterstitialManager().PrepareInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
 		
-		StartCoroutine(startergogo());
+		StartCoroutine(startdelay());
 		// Clears the stored coin count for the new run.
 		PlayerPrefs.SetInt("coincount", 0);
 		// Integer Random.Range excludes the upper bound, so pattern is 0 to 5 and terrainpatterns needs
@@ -127,7 +127,7 @@ public class snowman : MonoBehaviour
 		
 	}
 	
-	IEnumerator startergogo()
+	IEnumerator startdelay()
 	{
 		
 		
@@ -198,11 +198,11 @@ public class snowman : MonoBehaviour
 			bestcollectedcoins.GetComponent<TextMesh>().text = "Best: " + PlayerPrefs.GetInt("best");
 			
 			// The ad shows 0.6s after death. It was prepared in Start so it has time to load.
-			StartCoroutine(goads());
+			StartCoroutine(showad());
 		}
 	}
 	
-	IEnumerator goads()
+	IEnumerator showad()
 	{
 		yield return new WaitForSeconds(.6f);
 		EasyGoogleMobileAds.GetInterstitialManager().ShowInterstitial();
